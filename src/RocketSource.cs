@@ -1,0 +1,5 @@
+/// <summary> Which side fired a rocket. </summary>
+public enum RocketSource {
+	Player,
+	Enemy
+}
