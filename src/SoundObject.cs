@@ -180,6 +180,8 @@ public class SoundObject : MonoBehaviourEx {
 		audio.Pause();
 		this.curState = AudioManager.SoundState.Paused;
 		this.nextState = AudioManager.SoundState.FadeIn;
+		CancelInvoke("FadeOut");
+		CancelInvoke("Stop");
 	}
 	/// <summary> Pause. </summary>
 	public void Pause() {
