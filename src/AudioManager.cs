@@ -568,8 +568,8 @@ public class AudioManager : MonoBehaviour, ICoreManager {
 	}
 	
 	/// <summary>
-	/// A Stopped playlist switches to the level's list; a Paused or Playing one just resumes what
-	/// it had.
+	/// A Stopped playlist, or one still fading out to stop, switches to the level's list; a Paused
+	/// or Playing one just resumes what it had.
 	/// </summary>
 	public void SwitchPlaylistToCurrentLevel(string levelName, bool useFading, float fadingTime) {
 		if(PlaylistsLinker == null || PlaylistContainer == null)
@@ -579,6 +579,7 @@ public class AudioManager : MonoBehaviour, ICoreManager {
 			CurrentPlayList.Stop();
 		} else {
 			switch(CurrentPlayList.State) {
+				case Playlist.PlaylistState.WaitingForStop:
 				case Playlist.PlaylistState.Stopped:
 					if(useFading) {
 						CurrentPlayList.FadingTime = fadingTime;
@@ -677,8 +678,8 @@ public class AudioManager : MonoBehaviour, ICoreManager {
 					state = PlaylistState.WaitingForStop;
 					curPlaying.Stop(FadingTime);
 				} else {
-					curPlaying.Stop();
 					state = PlaylistState.Stopped;
+					curPlaying.Stop();
 				}
 			} else {
 				state = PlaylistState.Stopped;
@@ -701,8 +702,8 @@ public class AudioManager : MonoBehaviour, ICoreManager {
 		}
 		
 		/// <summary>
-		/// With fading, this only starts the fade-out and OnTrackFinished calls Next again to
-		/// actually advance.
+		/// While a track plays, this only stops it (with fading, starts the fade-out) and
+		/// OnTrackFinished calls Next again to actually advance.
 		/// </summary>
 		public void Next() {
 			if(state == PlaylistState.Playing && curPlaying != null) {
@@ -711,13 +712,16 @@ public class AudioManager : MonoBehaviour, ICoreManager {
 					state = PlaylistState.ChangingNextTrack;
 					return;
 				} else {
+					state = PlaylistState.ChangingNextTrack;
 					curPlaying.Stop();
+					return;
 				}
 			}
 			// A track queued by ChangeTrack takes priority over the normal sequence.
 			if(nextTrackToChange != null) {
 				curPlaying = nextTrackToChange.Play(UseFading, FadingTime);
 				if(curPlaying != null) {
+					curPlaying.SoundFinished += OnTrackFinished;
 					state = PlaylistState.Playing;
 					nextTrackToChange = null;
 					return;
@@ -725,10 +729,12 @@ public class AudioManager : MonoBehaviour, ICoreManager {
 			}
 			if(curPlaying != null && tracks.Contains(curPlaying.sound)) {
 				// Tries following tracks until one loads, skipping any whose clip is missing.
-				for(int i = 1; tracks.IndexOf(curPlaying.sound) + i < tracks.Count; i++) {
-					Sound next = tracks[tracks.IndexOf(curPlaying.sound) + i];
+				int cur = tracks.IndexOf(curPlaying.sound);
+				for(int i = 1; cur + i < tracks.Count; i++) {
+					Sound next = tracks[cur + i];
 					curPlaying = next.Play(UseFading, FadingTime);
 					if(curPlaying != null) {
+						curPlaying.SoundFinished += OnTrackFinished;
 						state = PlaylistState.Playing;
 						return;
 					}
@@ -748,14 +754,18 @@ public class AudioManager : MonoBehaviour, ICoreManager {
 					state = PlaylistState.ChangingPrevTrack;
 					return;
 				} else {
+					state = PlaylistState.ChangingPrevTrack;
 					curPlaying.Stop();
+					return;
 				}
 			}
 			if(curPlaying != null && tracks.Contains(curPlaying.sound)) {
-				for(int i = 1; tracks.IndexOf(curPlaying.sound) - i >= 0; i++) {
-					Sound next = tracks[tracks.IndexOf(curPlaying.sound) - i];
+				int cur = tracks.IndexOf(curPlaying.sound);
+				for(int i = 1; cur - i >= 0; i++) {
+					Sound next = tracks[cur - i];
 					curPlaying = next.Play(UseFading, FadingTime);
 					if(curPlaying != null) {
+						curPlaying.SoundFinished += OnTrackFinished;
 						state = PlaylistState.Playing;
 						break;
 					}

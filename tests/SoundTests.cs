@@ -99,13 +99,15 @@ public class SoundTests {
 	[Fact]
 	public void PausingAllEffectsLetsTheMusicPlay() {
 		SoundObject rocket = Audio.PlaySoundInGroup("Effects", "Rocket");
+		SoundObject music = Audio.GetSound("Music", "Track2").Play(false, 0f);
 		Audio.PauseAllSoundFX();
 		Engine.Run(0.1f);
 		Assert.True(rocket.IsPaused);
-		Assert.True(Audio.CurrentPlayList.CurPlaying.audio.isPlaying);
+		Assert.True(music.audio.isPlaying);
 		Audio.UnPauseAllSoundFX();
 		Assert.True(rocket.audio.isPlaying);
 		rocket.Stop();
+		music.Stop();
 	}
 
 	[Fact]
