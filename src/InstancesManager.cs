@@ -271,7 +271,7 @@ public class InstancesManager : MonoBehaviour {
 	}
 
 	public static void Reset() {
-		container = null;
+		Container = null;
 	}
 
 	private void Awake() {
