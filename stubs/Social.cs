@@ -35,17 +35,14 @@ namespace UnityEngine {
 }
 
 namespace GooglePlayGames.BasicApi {
-	public enum LeaderboardStart { TopScores, PlayerCentered }
-	public enum LeaderboardCollection { Public, Social }
-	public enum LeaderboardTimeSpan { Daily, Weekly, AllTime }
+	public enum LeaderboardStart { PlayerCentered }
+	public enum LeaderboardCollection { Public }
+	public enum LeaderboardTimeSpan { AllTime }
 
 	public class PlayGamesClientConfiguration {
-		public bool EnableSavedGames { get; private set; }
-
 		public class Builder {
-			bool savedGames;
-			public Builder EnableSavedGames() { savedGames = true; return this; }
-			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration { EnableSavedGames = savedGames }; }
+			public Builder EnableSavedGames() { return this; }
+			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
 		}
 	}
 }
@@ -78,15 +75,14 @@ namespace GooglePlayGames {
 		internal readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
 		internal readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 
-		public PlayGamesClientConfiguration Configuration { get; private set; }
 		public ILocalUser localUser { get { return user; } }
 
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration) {
-			Instance = new PlayGamesPlatform { Configuration = configuration };
+			Instance = new PlayGamesPlatform();
 		}
 
 		public static PlayGamesPlatform Activate() {
-			if (Instance == null) InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
+			if (Instance == null) Instance = new PlayGamesPlatform();
 			Social.Active = Instance;
 			return Instance;
 		}

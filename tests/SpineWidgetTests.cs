@@ -30,7 +30,7 @@ public class SpineWidgetTests {
 		widget.Scale = 3f;
 		widget.ReInit();
 		Engine.Step();
-		Assert.Equal(new Vector3(4f, 5f, 0f), widget.verts[2]);
+		Assert.Equal(new Vector3(4f, 5f, 0f), widget.verts.buffer[2]);
 		Material own = new Material();
 		widget.material = own;
 		Assert.Same(own, widget.material);
@@ -54,7 +54,7 @@ public class SpineWidgetTests {
 		widget.alpha = 0.5f;
 		Engine.Step();
 		Assert.Equal(0.5f, skeleton.skeleton.A);
-		Assert.Equal(127, widget.cols[0].a);
+		Assert.Equal(127, widget.cols.buffer[0].a);
 		Object.Destroy(widget);
 		Engine.Step();
 		widget.alpha = 0.2f;

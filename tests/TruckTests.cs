@@ -88,7 +88,7 @@ public class TruckTests {
 		bool completed = false;
 		truck.Explode(() => completed = true);
 		Assert.Equal("explosion", truck.anim.state.tracks[0]);
-		Assert.True(truck.partsExplosion.gameObject.activeSelf);
+		Assert.True(truck.partsExplosion.gameObject.activeInHierarchy);
 		Engine.Run(1.7f);
 		Assert.False(completed);
 		Engine.Run(0.1f);

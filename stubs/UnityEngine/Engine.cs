@@ -155,10 +155,9 @@ namespace UnityEngine {
 		public static float time { get { return (float)Engine.now; } }
 		public static float deltaTime { get { return Engine.deltaTime; } }
 		public static float realtimeSinceStartup { get { return (float)Engine.now; } }
-		public static int frameCount { get { return Engine.frameCount; } }
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
 
 	public static class Application {
 		public static bool isEditor { get { return false; } }

@@ -72,7 +72,6 @@ namespace UnityEngine {
 		}
 
 		public void SetActive(bool value) { active = value; }
-		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
