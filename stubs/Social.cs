@@ -100,9 +100,9 @@ namespace GooglePlayGames {
 		}
 
 		public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection, LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback) {
-			long score;
+			long score = 0;
 			bool found = user.authenticated && scores.TryGetValue(leaderboardId, out score);
-			callback(new LeaderboardScoreData { Valid = found, PlayerScore = found ? new Score { value = scores[leaderboardId] } : null });
+			callback(new LeaderboardScoreData { Valid = found, PlayerScore = found ? new Score { value = score } : null });
 		}
 
 		public void ShowAchievementsUI() {
