@@ -530,14 +530,18 @@ public class AudioManager : MonoBehaviour, ICoreManager {
 		if(sObj != null && resumePreviousMusic) {
 			sObj.SoundFinished += OnAccentFinished;
 		}
-		// The handler is never removed, so every call adds one more subscription to
-		// OnLevelStartEnding.
-		LevelsManager.OnLevelStartEnding += delegate() {
+		// The handler removes itself once it has run or once the sound has finished.
+		LevelsManager.OnLevelStartEndingDelegate stopOnLevelEnd = null;
+		stopOnLevelEnd = delegate() {
+			LevelsManager.OnLevelStartEnding -= stopOnLevelEnd;
 			if(sObj != null) {
 				if(fade) sObj.Stop(fadeTime);
 				else sObj.Stop();
 			}
 		};
+		LevelsManager.OnLevelStartEnding += stopOnLevelEnd;
+		if(sObj != null)
+			sObj.SoundFinished += (sender, sound) => LevelsManager.OnLevelStartEnding -= stopOnLevelEnd;
 		return sObj;
 	}
 	

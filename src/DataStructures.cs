@@ -24,7 +24,10 @@ public class CloneableList<T> : List<T>, ICloneable where T : class, ICloneable
 	
 	public override int GetHashCode ()
 	{
-		return base.GetHashCode ();
+		int hash = Count;
+		foreach (T item in this)
+			hash = hash * 31 + (item == null ? 0 : item.GetHashCode());
+		return hash;
 	}
 
 	public object Clone() { 
@@ -57,7 +60,10 @@ public class CloneableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IClon
 	
 	public override int GetHashCode ()
 	{
-		return base.GetHashCode ();
+		int hash = Count;
+		foreach (KeyValuePair<TKey, TValue> pair in this)
+			hash += Comparer.GetHashCode(pair.Key) ^ (pair.Value == null ? 0 : pair.Value.GetHashCode());
+		return hash;
 	}
 
 	public object Clone() { 

@@ -111,8 +111,7 @@ public class LevelsManager : MonoBehaviour, ICoreManager {
 			levelLoadingState = LoadingState.LevelWillBeLoaded;
 			isLevelLoading = true;
 			
-			// If a fade is already showing, the request is marked as loading but the level is
-			// never started.
+			// If a fade is already showing, the level is loaded under it at once.
 			if (useFading) {
 				if (isFading == false) {
 					if (fadeCover == null)
@@ -122,6 +121,8 @@ public class LevelsManager : MonoBehaviour, ICoreManager {
 					// The actual load happens in OnFadingComplete, once the cover is fully shown.
 					fadeCover.ShowLoading(Level, showAnimation);
 					isFading = true;
+				} else {
+					LoadLevel(Level);
 				}
 			} else {
 				LoadLevel(Level);

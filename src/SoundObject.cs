@@ -125,7 +125,7 @@ public class SoundObject : MonoBehaviourEx {
 				if (delay > 0)
 					Invoke("FadeOut", delay);
 				else
-					Stop(0f);
+					Stop(fTime);
 			}
 
 			curState = AudioManager.SoundState.Playing;

@@ -27,7 +27,8 @@ public class SoundsPreloader : MonoBehaviourEx {
 	protected override void OnDestroy ()
 	{
 		base.OnDestroy ();
-		instance = null;
+		if (instance == this)
+			instance = null;
 	}
 
 

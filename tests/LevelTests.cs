@@ -69,6 +69,12 @@ public class LevelTests {
 		Assert.False(LevelsManager.isFading);
 		Assert.False(LevelsManager.isLevelLoading);
 		Assert.Equal(LevelsManager.LoadingState.Idle, LevelsManager.levelLoadingState);
+		// Fading turned off halfway leaves the cover shown; the next faded load goes on under it.
+		Events(() => Levels.GoToLevel("GameScene", LevelsManager.LoadType.LoadLevel), 0.45f);
+		Levels.useFading = false;
+		Events(() => { }, 0.1f);
+		Levels.useFading = true;
+		Assert.Equal(new[] { "ending", "loaded MainMenu", "hidden" }, Events(() => Levels.GoToLevel("MainMenu", LevelsManager.LoadType.LoadLevel), 0.6f));
 		Levels.useFading = false;
 		Levels.GoToLevel("GameScene", LevelsManager.LoadType.LoadLevel);
 		Engine.Step();

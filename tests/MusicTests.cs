@@ -80,6 +80,8 @@ public class MusicTests {
 		Assert.Equal(new[] { "Track1" }, MusicPlaying());
 		Current.Prev();
 		Assert.Equal(new[] { "Track3" }, MusicPlaying());
+		Engine.Run(3.5f);
+		Assert.Equal(new[] { "Track1" }, MusicPlaying());
 		Current.Stop();
 		Engine.Step();
 		Assert.Empty(MusicPlaying());
@@ -104,6 +106,8 @@ public class MusicTests {
 		Assert.Empty(MusicPlaying());
 		Current.Play();
 		Assert.Equal(new[] { "Track3" }, MusicPlaying());
+		Engine.Run(3f);
+		Assert.Equal(new[] { "Track1" }, MusicPlaying());
 		GoTo("Unlinked", false);
 	}
 
