@@ -93,7 +93,7 @@ public class AchievementsManager : ICoreManager {
 
         // Invalid data yields an empty list rather than no call, so callers can treat empty as "no
         // score".
-        if (!scores.Valid && callback != null)
+        if (!scores.Valid)
         {
             callback(new List<long>());
             return;

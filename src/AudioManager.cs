@@ -61,7 +61,7 @@ public class AudioManager : MonoBehaviour, ICoreManager {
 					for(int i = 0; i < playingSources.Count; i++) {
 						if(playingSources[i].audio != null) {
 							playingSources[i].audio.volume = value;
-							(playingSources[i] as SoundObject).toVolume = value;
+							playingSources[i].toVolume = value;
 						}
 					}
 					_volume = value;
@@ -148,8 +148,7 @@ public class AudioManager : MonoBehaviour, ICoreManager {
 		
 		public bool isAnyPlaying() {
 			for(int i = 0; i < playingSources.Count; i++) {
-				// The cast is redundant since the list already holds SoundObject.
-				if((playingSources[i] as SoundObject).audio.isPlaying == true) {
+				if(playingSources[i].audio.isPlaying) {
 					return true;
 				}
 			}
@@ -781,7 +780,7 @@ public class AudioManager : MonoBehaviour, ICoreManager {
 		}
 		
 		public void ChangeTrack(Sound next) {
-			if(tracks.Contains(next) && (curPlaying == null || curPlaying.sound != next || curPlaying == null)) {
+			if(tracks.Contains(next) && (curPlaying == null || curPlaying.sound != next)) {
 				nextTrackToChange = next;
 				Next();
 			}

@@ -48,7 +48,7 @@ public class InstancesContainer {
 			if (levelsManager == null) {
 				// Created in code, not from a prefab, and parented under the persistent manager
 				// object so it survives scene loads.
-				levelsManager = (new GameObject("LevelsManager")).AddComponent<LevelsManager>() as LevelsManager;
+				levelsManager = (new GameObject("LevelsManager")).AddComponent<LevelsManager>();
 				levelsManager.transform.parent = instancesManager.transform;
 				
 				// The current scene name is only read in play mode.
