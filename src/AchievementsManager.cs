@@ -102,9 +102,9 @@ public class AchievementsManager : ICoreManager {
         callback(new List<long>() { scores.PlayerScore.value});
     }
 
-    private void OnProgressReported(bool obj)
+    private void OnProgressReported(bool success)
     {
-        if (obj)
+        if (success)
         {
             Debug.Log("Achievement was reported.");
         }
@@ -114,9 +114,9 @@ public class AchievementsManager : ICoreManager {
         }
     }
 
-    private void OnScoreReported(bool obj)
+    private void OnScoreReported(bool success)
     {
-        if (obj)
+        if (success)
         {
             Debug.Log("Score was reported.");
         }

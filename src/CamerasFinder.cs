@@ -7,9 +7,9 @@ public static class CamerasFinder{
 	/// </summary>
 	public static Camera ActiveCamera(){
 		
-		foreach (Camera go in Camera.allCameras){
-			if (go.enabled){ 
-				return go;
+		foreach (Camera camera in Camera.allCameras){
+			if (camera.enabled){ 
+				return camera;
 			}
 		}
 		return null;
@@ -20,12 +20,12 @@ public static class CamerasFinder{
 	/// </summary>
 	public static Camera FirstCamera(){
 		Camera cam = null;
-		foreach (Camera go in Camera.allCameras){
+		foreach (Camera camera in Camera.allCameras){
 			if (cam == null){
-				cam = go;
+				cam = camera;
 			}
-			if (go.transform.position.z < cam.transform.position.z){
-				cam = go;
+			if (camera.transform.position.z < cam.transform.position.z){
+				cam = camera;
 			}
 		} 
 		return cam;

@@ -14,22 +14,22 @@ public class Delayer : MonoBehaviour
 		go.SendMessage(function);
 	}
 	
-	IEnumerator Wait(float time, GameObject go, string function, float mean)
+	IEnumerator Wait(float time, GameObject go, string function, float value)
 	{ 
 		yield return new WaitForSeconds(time);
-		go.SendMessage(function, mean);
+		go.SendMessage(function, value);
 	}
 	
-	IEnumerator Wait(float time, GameObject go, string function, string mean)
+	IEnumerator Wait(float time, GameObject go, string function, string value)
 	{ 
 		yield return new WaitForSeconds(time);
-		go.SendMessage(function, mean);
+		go.SendMessage(function, value);
 	}
 	
-	IEnumerator Wait(float time, GameObject go, string function, bool mean)
+	IEnumerator Wait(float time, GameObject go, string function, bool value)
 	{ 
 		yield return new WaitForSeconds(time);
-		go.SendMessage(function, mean);
+		go.SendMessage(function, value);
 	}
 	
 	IEnumerator Wait(float time, GameObject go, string function, GameObject gameObject)
@@ -44,36 +44,36 @@ public class Delayer : MonoBehaviour
 	/// </summary>
 	public static void Delay(float time, GameObject go, string function)
 	{
-		Delayer waitTime = new GameObject().AddComponent<Delayer>();
-		waitTime.StartCoroutine( waitTime.Wait(time, go, function) );
-		Destroy(waitTime.gameObject, time);
+		Delayer delayer = new GameObject().AddComponent<Delayer>();
+		delayer.StartCoroutine( delayer.Wait(time, go, function) );
+		Destroy(delayer.gameObject, time);
 	}
 	
-	public static void Delay(float time, GameObject go, string function, float mean)
+	public static void Delay(float time, GameObject go, string function, float value)
 	{
-		Delayer waitTime = new GameObject().AddComponent<Delayer>();
-		waitTime.StartCoroutine( waitTime.Wait(time, go, function, mean) );
-		Destroy(waitTime.gameObject, time);
+		Delayer delayer = new GameObject().AddComponent<Delayer>();
+		delayer.StartCoroutine( delayer.Wait(time, go, function, value) );
+		Destroy(delayer.gameObject, time);
 	}
 	 
-	public static void Delay(float time, GameObject go, string function, string mean)
+	public static void Delay(float time, GameObject go, string function, string value)
 	{
-		Delayer waitTime = new GameObject().AddComponent<Delayer>();
-		waitTime.StartCoroutine( waitTime.Wait(time, go, function, mean) );
-		Destroy(waitTime.gameObject, time);
+		Delayer delayer = new GameObject().AddComponent<Delayer>();
+		delayer.StartCoroutine( delayer.Wait(time, go, function, value) );
+		Destroy(delayer.gameObject, time);
 	}
 	
-	public static void Delay(float time, GameObject go, string function, bool mean)
+	public static void Delay(float time, GameObject go, string function, bool value)
 	{
-		Delayer waitTime = new GameObject().AddComponent<Delayer>();
-		waitTime.StartCoroutine( waitTime.Wait(time, go, function, mean) );
-		Destroy(waitTime.gameObject, time);
+		Delayer delayer = new GameObject().AddComponent<Delayer>();
+		delayer.StartCoroutine( delayer.Wait(time, go, function, value) );
+		Destroy(delayer.gameObject, time);
 	}
 	
 	public static void Delay(float time, GameObject go, string function, GameObject gameObject)
 	{
-		Delayer waitTime = new GameObject().AddComponent<Delayer>();
-		waitTime.StartCoroutine( waitTime.Wait(time, go, function, gameObject) );
-		Destroy(waitTime.gameObject, time);
+		Delayer delayer = new GameObject().AddComponent<Delayer>();
+		delayer.StartCoroutine( delayer.Wait(time, go, function, gameObject) );
+		Destroy(delayer.gameObject, time);
 	}
 }

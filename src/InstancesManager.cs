@@ -96,8 +96,8 @@ public class InstancesContainer {
 	/// </summary>
 	/// <returns>Instance of Template [T]. Type of created manager.</returns>
 	protected T LoadFromPrefab<T>() where T : Component {
-		UnityEngine.Object resources =  Resources.Load("CoreManagers/" + typeof(T).Name, typeof(GameObject));
-		if (resources) {
+		UnityEngine.Object prefab =  Resources.Load("CoreManagers/" + typeof(T).Name, typeof(GameObject));
+		if (prefab) {
 			Debug.Log("Loading " + typeof(T).Name);
 			
 			float time = Time.realtimeSinceStartup;
@@ -105,9 +105,9 @@ public class InstancesContainer {
 			// In edit mode outside play, the prefab asset is used directly and not instantiated,
 			// so changes made to it would touch the asset.
 			if (!Application.isEditor || (Application.isEditor && Application.isPlaying)) {
-				instance = (GameObject)MonoBehaviour.Instantiate(resources);
+				instance = (GameObject)MonoBehaviour.Instantiate(prefab);
 			} else {
-				instance = (GameObject)resources;
+				instance = (GameObject)prefab;
 			}
 			
 			if (instancesManager != null && Application.isPlaying)
@@ -299,10 +299,10 @@ public class InstancesManager : MonoBehaviour {
 		if (Initialized == true)
 			return;
 
-		var GAObject = Resources.Load<GameObject>(LoadableResources.GAObject);
-		var GAObjectGO = Instantiate(GAObject) as GameObject;
-		GAObjectGO.name = GAObject.name;
-		DontDestroyOnLoad(GAObjectGO);
+		var gaPrefab = Resources.Load<GameObject>(LoadableResources.GAObject);
+		var gaInstance = Instantiate(gaPrefab) as GameObject;
+		gaInstance.name = gaPrefab.name;
+		DontDestroyOnLoad(gaInstance);
 
 		Application.targetFrameRate = 60;
 

@@ -13,15 +13,15 @@ public static class Randomizer{
 	/// </summary>
 	public static int[] CreateRandomOrder(int begin,int end){
 		int n = Math.Abs(end - begin);
-		int[] Order = new int[n];
+		int[] order = new int[n];
 		int i = 0,j = 0;
 		for ( i = begin , j= 0 ; i < end; i++, j++){
-			Order.SetValue(i,j);
+			order.SetValue(i,j);
 		}
 		for ( i = 0 ; i < n; i++ ){
-			Swap( ref Order[i], ref Order[rand.Next(0,n)] );
+			Swap( ref order[i], ref order[rand.Next(0,n)] );
 		}
-		return Order;
+		return order;
 	}
 	
 	/// <summary>
